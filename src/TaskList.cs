@@ -21,7 +21,7 @@ namespace QuadeVan.GeneralTaskList {
 		#region Public Constructors
 
 		public TaskList() {
-			this.ConnectionString = ConfigurationSettings.AppSettings["ConnString"];
+			this.ConnectionString = ConfigurationSettings.AppSettings["ConnectionString"];
 		}
 
 		#endregion
