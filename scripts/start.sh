@@ -18,21 +18,21 @@ dotnet build "$root/src/GeneralTaskList.csproj" -nologo -v quiet
 rm -rf "$run" && mkdir -p "$run"
 mariadb-install-db --no-defaults --user=root --datadir="$run/mysql" --auth-root-authentication-method=normal >"$run/mysql-install.log" 2>&1
 mariadbd --no-defaults --user=root --datadir="$run/mysql" --socket="$run/mysql.sock" --skip-networking \
-	--max-connections=2000 --log-error="$run/mysql.log" &
+	--max-connections=5000 --log-error="$run/mysql.log" >/dev/null 2>&1 </dev/null &
 echo $! >"$run/mysql.pid"
 for i in $(seq 60); do [ -S "$run/mysql.sock" ] && break; sleep 0.5; done
 mariadb --no-defaults -S "$run/mysql.sock" -u root -e 'CREATE DATABASE tasklist CHARACTER SET utf8mb4'
 mariadb --no-defaults -S "$run/mysql.sock" -u root tasklist <"$root/db/tasklist.sql"
 
 /usr/bin/python3 "$root/stubs/sqlserver/tds_server.py" --port 14330 --database tasklist --mysql-socket "$run/mysql.sock" \
-	>"$run/sqlserver.log" 2>&1 &
+	>"$run/sqlserver.log" 2>&1 </dev/null &
 echo $! >"$run/sqlserver.pid"
 
-fastcgi-mono-server4 /applications=/:"$root/src/" /socket=tcp:127.0.0.1:9000 >"$run/mono.log" 2>&1 &
+fastcgi-mono-server4 /applications=/:"$root/src/" /socket=tcp:127.0.0.1:9000 >"$run/mono.log" 2>&1 </dev/null &
 echo $! >"$run/mono.pid"
 
 sed "s|SRC|$root/src|; s|RUN|$run|g" "$root/conf/nginx.conf" >"$run/nginx.conf"
-nginx -p "$run" -c "$run/nginx.conf" &
+nginx -p "$run" -c "$run/nginx.conf" >"$run/nginx.log" 2>&1 </dev/null &
 echo $! >"$run/nginx-main.pid"
 
 for i in $(seq 120); do
