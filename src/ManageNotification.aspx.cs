@@ -21,6 +21,8 @@ namespace QuadeVan.GeneralTaskList
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
 			ConnectionString = System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"].ToString();
+			if (Session["CurrentUser"] == null) Response.Redirect("login.aspx");
+			else CurrentUser = (UserInformation)Session["CurrentUser"];
 
 			// The first time the page is loaded we need to show the current notification email
 			if (!this.Page.IsPostBack)

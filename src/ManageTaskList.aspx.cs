@@ -121,7 +121,7 @@ namespace QuadeVan.GeneralTaskList
 			while (assignedUsers.Read())
 			{
 				lstAssignedUsers.Items.Add(new ListItem(assignedUsers["Username"].ToString(), assignedUsers["UserID"].ToString()));
-				lstUnassignedUsers.Items.Remove(assignedUsers["Username"].ToString());
+				lstUnassignedUsers.Items.Remove(lstUnassignedUsers.Items.FindByValue(assignedUsers["UserID"].ToString()));
 			}
 		}
 
@@ -272,6 +272,7 @@ namespace QuadeVan.GeneralTaskList
 			if (this.pnlCreateTaskList != VisiblePanel) this.pnlCreateTaskList.Visible = false;
 			if (this.pnlUserAssignments != VisiblePanel) this.pnlUserAssignments.Visible = false;
 			if (this.pnlTaskListProperties != VisiblePanel) this.pnlTaskListProperties.Visible = false;
+			if (this.pnlRenameTaskList != VisiblePanel) this.pnlRenameTaskList.Visible = false;
 		}
 
 		/// <summary>
