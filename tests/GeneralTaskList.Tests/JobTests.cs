@@ -160,7 +160,7 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			b.Get("Default.aspx");
 			Assert.Equal(5, Regex.Matches(b.Text, "Paged task").Count);
 			b.Click(Regex.Match(b.Page, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\">2</a>").Groups[1].Value);
-			Assert.Equal(1, Regex.Matches(b.Text, "Paged task").Count);
+			Assert.Single(Regex.Matches(b.Text, "Paged task"));
 			Assert.Contains("Paged task 1", b.Text);
 		}
 
