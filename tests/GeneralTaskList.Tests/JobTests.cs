@@ -116,7 +116,7 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Browser b = NewUser(out user, out list, Other: other);
 			ShowList(b, list);
 			AddTask(b, "See me", "In Progress", "Bug");
-			Assert.Equal(list, b.Options("cboTaskLists").First(t => b.Option("cboTaskLists", t) == b.Fields()["cboTaskLists"]));
+			Assert.Equal(b.Option("cboTaskLists", list), b.Fields()["cboTaskLists"]);
 			Assert.Contains("<Font color=\"#0000CC\">See me</Font>", b.Page);
 			Assert.Matches("In Progress.*Today @ .* by.*" + user, b.Text);
 			Assert.Contains("src=\"images/blank.gif\"", b.Page);
@@ -293,7 +293,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.Matches("Total tasks 1", b.Text);
 			b.Click("lnkTaskListPropertiesDeleteTaskList");
 			Assert.DoesNotContain(list + "x", b.Options("cboTaskList"));
-			Admin().Get("Default.aspx");
 			Assert.DoesNotContain(list + "x", Admin().Options("cboTaskLists"));
 			AssertAtLogin(Browser.SignIn(user, "pw"));
 		}
