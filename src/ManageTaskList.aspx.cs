@@ -97,6 +97,7 @@ namespace QuadeVan.GeneralTaskList
 			{
 				cboTaskList.Items.Add(new ListItem(rdr["TaskListName"].ToString(), rdr["TaskListID"].ToString()));
 			}
+			rdr.Close();
 		}
 
 		/// <summary>
@@ -117,12 +118,14 @@ namespace QuadeVan.GeneralTaskList
 				// Assume the user is unassigned until we find out otherwise
 				lstUnassignedUsers.Items.Add(new ListItem(allUsers["Username"].ToString(), allUsers["UserID"].ToString()));
 			}
+			allUsers.Close();
 
 			while (assignedUsers.Read())
 			{
 				lstAssignedUsers.Items.Add(new ListItem(assignedUsers["Username"].ToString(), assignedUsers["UserID"].ToString()));
 				lstUnassignedUsers.Items.Remove(lstUnassignedUsers.Items.FindByValue(assignedUsers["UserID"].ToString()));
 			}
+			assignedUsers.Close();
 		}
 
 		/// <summary>
@@ -130,7 +133,7 @@ namespace QuadeVan.GeneralTaskList
 		/// </summary>
 		private void ShowTaskListProperties(int TaskListID)
 		{
-			lblTaskListPropertiesName.Text = "Task List Properties - " + cboTaskList.SelectedItem.Text;
+			lblTaskListPropertiesName.Text = "Task List Properties - " + Server.HtmlEncode(cboTaskList.SelectedItem.Text);
 
 			// Load the list of assigned users that have access to see this task list
 			SqlDataReader rdr = tl.GetUsersAssignedToTaskList(CurrentUser, TaskListID);
@@ -140,7 +143,8 @@ namespace QuadeVan.GeneralTaskList
 				users = users + rdr["Username"] + ",";
 			}
 			if (users.Length > 0) users = users.Substring(0,users.Length-1);
-			lblTaskListPropertiesAssignedUsers.Text = users;
+			lblTaskListPropertiesAssignedUsers.Text = Server.HtmlEncode(users);
+			rdr.Close();
 
 
 			rdr=tl.GetTaskListProperties(CurrentUser, TaskListID);
@@ -165,6 +169,7 @@ namespace QuadeVan.GeneralTaskList
 					lblTaskListPropertiesLastTaskCreated.Text = LastCreated.ToString("MM/dd/yy hh:mm");
 				}
 			}
+			rdr.Close();
 
 		}
 

@@ -66,7 +66,7 @@ namespace QuadeVan.GeneralTaskList
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
 			if (Session["CurrentUser"] == null)
-				Response.Redirect("login.aspx", false);
+				Response.Redirect("login.aspx");
 			else
 				this.CurrentUser = (UserInformation)Session["CurrentUser"];
 
@@ -168,6 +168,7 @@ namespace QuadeVan.GeneralTaskList
 			{
 				cboUserList.Items.Add(new ListItem(dr["Username"].ToString(), dr["UserID"].ToString()));
 			}
+			dr.Close();
 		}
 
 		protected void lnkUserProperties_Click(object sender, System.EventArgs e)
@@ -183,7 +184,7 @@ namespace QuadeVan.GeneralTaskList
 
 		private void ShowUserProperties(int UserID) 
 		{
-			this.lblUserPropertiesName.Text = "User Properties - " + cboUserList.SelectedItem.Text;
+			this.lblUserPropertiesName.Text = "User Properties - " + Server.HtmlEncode(cboUserList.SelectedItem.Text);
 
 			SqlDataReader dr;
 
@@ -191,11 +192,12 @@ namespace QuadeVan.GeneralTaskList
 			string tmp = "";
 			while(dr.Read())
 				tmp += dr["TaskListName"] + ", ";
+			dr.Close();
 
 			if (tmp.Length > 0)
 				tmp = tmp.Substring(0, tmp.Length - 2);
 
-			lblUserPropertiesAssignedTaskLists.Text = "<b>Assigned Task lists:</b> " + tmp;
+			lblUserPropertiesAssignedTaskLists.Text = "<b>Assigned Task lists:</b> " + Server.HtmlEncode(tmp);
 
 			dr = tl.GetUserProperties(CurrentUser, UserID);
 			DateTime dtLastMod;
@@ -222,6 +224,7 @@ namespace QuadeVan.GeneralTaskList
 					this.lblUserPropertiesLastTaskCreated.Text = dtLastCreate.ToString("MM/dd/yy hh:mm");
 				}
 			}
+			dr.Close();
 		}
 
 		protected void btnChangeUsername_Click(object sender, System.EventArgs e)
@@ -243,7 +246,7 @@ namespace QuadeVan.GeneralTaskList
 
 			if (FormsAuthentication.HashPasswordForStoringInConfigFile(txtOldPassword.Text, "MD5") != oldUser.PasswordHash)
 				OldPasswordValidator.IsValid = false;
-			else 
+			else if (Page.IsValid)
 			{
 				UserInformation tmpUser = new UserInformation(oldUser.UserID, oldUser.Username, System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(txtNewPassword1.Text, "MD5"), oldUser.IsManager, oldUser.IsAdministrator);
 				tl.ModifyUser(CurrentUser, oldUser, tmpUser);
