@@ -179,6 +179,8 @@ BEGIN
 		INSERT INTO Tasks (TaskListID, UserID, Subject, Body, CreatedDate, ModifiedDate, Status, CategoryID)
 		VALUES (TaskListID, Caller, Subject, Body, CreatedDate, ModifiedDate, Status, CategoryID);
 		UPDATE Users u SET u.LastTaskListID = TaskListID WHERE u.UserID = Caller;
+	ELSE
+		SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'User is not assigned to this task list';
 	END IF;
 END//
 
@@ -206,7 +208,7 @@ CREATE PROCEDURE TaskList_GetTaskListItem(Username VARCHAR(20), PasswordHash VAR
 	SELECT t.TaskID, t.Body AS TaskBody, t.Subject AS TaskSubject, t.ModifiedDate AS ModifiedOn, t.CreatedDate AS CreatedOn,
 		t.UserID, u.Username, t.Status AS TaskStatusValue, s.Description AS TaskStatusName, t.TaskListID, t.CategoryID
 	FROM Tasks t LEFT JOIN Users u ON u.UserID = t.UserID LEFT JOIN StatusTypes s ON s.Value = t.Status
-	WHERE t.TaskID = TaskID AND TaskList_CallerID(Username, PasswordHash) IS NOT NULL//
+	WHERE t.TaskID = TaskID AND t.TaskListID = TaskListID AND TaskList_CallerID(Username, PasswordHash) IS NOT NULL//
 
 CREATE PROCEDURE TaskList_GetStatusList(Username VARCHAR(20), PasswordHash VARCHAR(50))
 	SELECT s.StatusID, s.Description, s.FontFlags, s.Value FROM StatusTypes s

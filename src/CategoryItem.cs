@@ -57,12 +57,16 @@ namespace QuadeVan.GeneralTaskList
             objCommand.Parameters.Add("@Description", SqlDbType.VarChar, 25).Value = Description;
             objCommand.Parameters.Add("@IconUrl", SqlDbType.VarChar, 500).Value = IconUrl;
 
-            // If ExecuteNonQuery throws, the Close and Dispose below are skipped and the
-            // connection stays open until it is collected.
             objCommand.Connection.Open();
-            objCommand.ExecuteNonQuery();
-            objCommand.Connection.Close();
-            objCommand.Dispose();
+            try
+            {
+                objCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                objCommand.Connection.Close();
+                objCommand.Dispose();
+            }
         }
 
         /// <summary>
@@ -101,8 +105,7 @@ namespace QuadeVan.GeneralTaskList
             }
             else
             {
-                // Throwing here skips the reader Close below, leaving the connection open until
-                // the reader is collected.
+                objReader.Close();
                 throw new System.Exception("Could not find a Category matching ID " + CategoryID.ToString());
             }
 
@@ -137,9 +140,15 @@ namespace QuadeVan.GeneralTaskList
             objParmRetVal.Direction = ParameterDirection.ReturnValue;
 
             objCommand.Connection.Open();
-            objCommand.ExecuteNonQuery();
-            objCommand.Connection.Close();
-            objCommand.Dispose();
+            try
+            {
+                objCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                objCommand.Connection.Close();
+                objCommand.Dispose();
+            }
 
             // The output value is still readable after the command is disposed because the
             // parameter object keeps it. If the procedure returns nothing it is 0, so this method
@@ -166,9 +175,15 @@ namespace QuadeVan.GeneralTaskList
             // The @CategoryID parameter is BigInt although the ID is an int here; any int value
             // fits.
             objCommand.Connection.Open();
-            objCommand.ExecuteNonQuery();
-            objCommand.Connection.Close();
-            objCommand.Dispose();
+            try
+            {
+                objCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                objCommand.Connection.Close();
+                objCommand.Dispose();
+            }
         }
     }
 }

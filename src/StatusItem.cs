@@ -38,9 +38,12 @@ namespace QuadeVan.GeneralTaskList {
 			cmd.Parameters.Add("@StatusFontFlags", SqlDbType.VarChar, 500).Value = FontFlags;
 
 			cmd.Connection.Open();
-			cmd.ExecuteNonQuery();
-			cmd.Connection.Close();
-			cmd.Dispose();
+			try {
+				cmd.ExecuteNonQuery();
+			} finally {
+				cmd.Connection.Close();
+				cmd.Dispose();
+			}
 		}
 		#endregion
 
@@ -61,6 +64,7 @@ namespace QuadeVan.GeneralTaskList {
 				rv = new StatusItem(Convert.ToInt32(sdr["StatusID"]), Convert.ToString(sdr["Description"]), Convert.ToString(sdr["FontFlags"]));
 			} else {
 				// An unknown ID throws instead of returning the blank item created above.
+				sdr.Close();
 				throw new Exception("Could not find a Status Type matching ID " + StatusID.ToString());
 			}
 
@@ -82,9 +86,12 @@ namespace QuadeVan.GeneralTaskList {
 			ReturnValue.Direction = ParameterDirection.ReturnValue;
 
 			cmd.Connection.Open();
-			cmd.ExecuteNonQuery();
-			cmd.Connection.Close();
-			cmd.Dispose();
+			try {
+				cmd.ExecuteNonQuery();
+			} finally {
+				cmd.Connection.Close();
+				cmd.Dispose();
+			}
 
 			return Convert.ToInt32(ReturnValue.Value);
 		}
@@ -96,9 +103,12 @@ namespace QuadeVan.GeneralTaskList {
 			cmd.Parameters.Add("@StatusID", SqlDbType.BigInt).Value = StatusID;
 
 			cmd.Connection.Open();
-			cmd.ExecuteNonQuery();
-			cmd.Connection.Close();
-			cmd.Dispose();
+			try {
+				cmd.ExecuteNonQuery();
+			} finally {
+				cmd.Connection.Close();
+				cmd.Dispose();
+			}
 		}
 		#endregion
 	}

@@ -65,6 +65,9 @@ namespace QuadeVan.GeneralTaskList {
 			catch {
 				return 0;
 			}
+			finally {
+				conn.Close();
+			}
 		}
 
 		public int LogUserInFromCookie(string Username) {
@@ -88,6 +91,9 @@ namespace QuadeVan.GeneralTaskList {
 			}
 			catch {
 				return 0;
+			}
+			finally {
+				conn.Close();
 			}
 		}
 
@@ -240,6 +246,7 @@ namespace QuadeVan.GeneralTaskList {
 				ui.ShouldNotify = Convert.ToBoolean(reader["ShouldNotify"]);
 				ui.NotifyPeriod = Convert.ToInt32(reader["NotifyPeriod"]);
 			}
+			reader.Close();
 			return ui;
 		}
 
@@ -348,16 +355,16 @@ namespace QuadeVan.GeneralTaskList {
 		}
 
 		public void Modify(UserInformation ui, TaskListItem ti, int TaskListID) {
-			TaskListItem OldTaskListItem = GetTaskListItem(ui, ti.ID, ti.TaskListID);
+			TaskListItem OldTaskListItem = GetTaskListItem(ui, ti.ID, TaskListID);
 
 			if (OldTaskListItem.CategoryID != ti.CategoryID) ti = AppendCategoryChangedText(ui, ti, OldTaskListItem);
 			if (OldTaskListItem.StatusValue != ti.StatusValue) ti = AppendStatusChangedText(ui, ti, OldTaskListItem);
 			if (OldTaskListItem.TaskListID != ti.TaskListID) ti = AppendTaskListChangedText(ui, ti, OldTaskListItem);
 
-			//Delete the old task
-			Delete(ui, TaskListID, ti.ID);
 			//Put in the modified one
 			Add(ui, ti, ti.CreatedDate);
+			//Delete the old task only once the modified one is stored
+			Delete(ui, TaskListID, ti.ID);
 		}
 
 		#endregion
@@ -479,6 +486,7 @@ namespace QuadeVan.GeneralTaskList {
 				myTaskListItem.TaskListID = Convert.ToInt32(reader["TaskListID"]);
 				myTaskListItem.CategoryID = Convert.ToInt32(reader["CategoryID"]);
 			}
+			reader.Close();
 			Debug.WriteLine(DateTime.Now.ToString() + " >> Retrieved StatusName of " + myTaskListItem.StatusName);
 			return myTaskListItem;
 		}
@@ -689,10 +697,15 @@ namespace QuadeVan.GeneralTaskList {
 
 			// Here is where we take the return of the query and put it in an object called a data reader
 			SqlDataReader reader = cmdGetStatupTaskListID.ExecuteReader(CommandBehavior.CloseConnection);
-			while (reader.Read()) {
-				return Convert.ToInt32(reader["TaskListID"]);
+			try {
+				while (reader.Read()) {
+					return Convert.ToInt32(reader["TaskListID"]);
+				}
+				return 0;
 			}
-			return 0;
+			finally {
+				reader.Close();
+			}
 		}
 
 		public StartupViewOptionEnum GetStartupViewOption(UserInformation CurrentUser) {
@@ -711,12 +724,17 @@ namespace QuadeVan.GeneralTaskList {
 
 			// Here is where we take the return of the query and put it in an object called a data reader
 			SqlDataReader reader = cmdGetStartupViewOption.ExecuteReader(CommandBehavior.CloseConnection);
-			while (reader.Read()) {
-				if (reader["StartupViewOption"].ToString() == "LastTaskList") return StartupViewOptionEnum.LastTaskList;
-				return StartupViewOptionEnum.SpecificTaskList;
+			try {
+				while (reader.Read()) {
+					if (reader["StartupViewOption"].ToString() == "LastTaskList") return StartupViewOptionEnum.LastTaskList;
+					return StartupViewOptionEnum.SpecificTaskList;
+				}
+				// Default to last task list
+				return StartupViewOptionEnum.LastTaskList;
 			}
-			// Default to last task list
-			return StartupViewOptionEnum.LastTaskList;
+			finally {
+				reader.Close();
+			}
 		}
 
 		public string GetNumberOfItemsToDisplayPerPage(UserInformation CurrentUser) {
@@ -737,10 +755,15 @@ namespace QuadeVan.GeneralTaskList {
 			SqlDataReader reader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
 
 			// Default to 25 items per page.
-			while (reader.Read()) {
-				return reader["NumberOfItems"].ToString();
+			try {
+				while (reader.Read()) {
+					return reader["NumberOfItems"].ToString();
+				}
+				return "25";
 			}
-			return "25";
+			finally {
+				reader.Close();
+			}
 		}
 
 		public void SetNumberOfItemsToDisplayPerPage(UserInformation CurrentUser, string NumberOfItems) {
@@ -828,6 +851,7 @@ namespace QuadeVan.GeneralTaskList {
 				if (Convert.ToInt32(reader["CategoryID"]) == OldItem.CategoryID) Old = Convert.ToString(reader["Description"]);
 				if (Convert.ToInt32(reader["CategoryID"]) == NewItem.CategoryID) New = Convert.ToString(reader["Description"]);
 			}
+			reader.Close();
 			NewItem.Body = NewItem.Body + "\n[" + DateTime.Now.ToString("MM/dd/yy hh:mm:ss") + " Category changed from " + Old + " to " + New + "]";
 			return NewItem;
 		}
@@ -845,6 +869,7 @@ namespace QuadeVan.GeneralTaskList {
 				if (Convert.ToInt32(reader["TaskListID"]) == OldItem.TaskListID) Old = Convert.ToString(reader["TaskListName"]);
 				if (Convert.ToInt32(reader["TaskListID"]) == NewItem.TaskListID) New = Convert.ToString(reader["TaskListName"]);
 			}
+			reader.Close();
 			NewItem.Body = NewItem.Body + "\n[" + DateTime.Now.ToString("MM/dd/yy hh:mm:ss") + " Task List changed from " + Old + " to " + New + "]";
 			return NewItem;
 		}
