@@ -81,6 +81,7 @@ namespace QuadeVan.GeneralTaskList {
 			while(sdr.Read()) {
 				cboTaskListToView.Items.Add(new ListItem(sdr["TaskListName"].ToString(), sdr["TaskListID"].ToString()));
 			}
+			sdr.Close();
 		}
 
 		private void LoadStatusTypes() {
@@ -95,6 +96,7 @@ namespace QuadeVan.GeneralTaskList {
 				lstDisplayFrom.Items.Add(new ListItem(sdr["StatusDescription"].ToString(), sdr["StatusID"].ToString()));
 				lstTaskSortOrder.Items.Add(new ListItem(sdr["StatusDescription"].ToString(), sdr["StatusID"].ToString()));
 			}
+			sdr.Close();
 
 			// The statuses the user chose to show come from a second query.
 			sdr = tl.GetUserStatusShowPreferences(CurrentUser);
@@ -104,6 +106,7 @@ namespace QuadeVan.GeneralTaskList {
 			while (sdr.Read()) {
 				lstDisplayTo.Items.Add(new ListItem(sdr["StatusDescription"].ToString(), sdr["StatusID"].ToString()));
 			}
+			sdr.Close();
 		}
 
 		private void LoadStartupViewOptionSection() {
@@ -118,9 +121,9 @@ namespace QuadeVan.GeneralTaskList {
 			// Clearing the selection first leaves exactly one selected item. A DropDownList with
 			// two selected items cannot render.
 			cboTaskListToView.SelectedIndex = -1;
-			// The saved startup list must be one of the user's lists loaded above, or FindByValue
-			// returns null.
-			cboTaskListToView.Items.FindByValue(TaskListID.ToString()).Selected = true;
+			// A user assigned to no task lists has no startup list to select.
+			if (cboTaskListToView.Items.FindByValue(TaskListID.ToString()) != null)
+				cboTaskListToView.Items.FindByValue(TaskListID.ToString()).Selected = true;
 
 		}
 

@@ -85,7 +85,7 @@ namespace QuadeVan.GeneralTaskList {
 		}
 
 		private void CreateNewTask() {
-			lblCreatedBy.Text = CurrentUser.Username;
+			lblCreatedBy.Text = Server.HtmlEncode(CurrentUser.Username);
 			lblCreatedOn.Text = DateTime.Now.ToString("MM/dd/yy hh:mm");
 		}
 
@@ -99,6 +99,7 @@ namespace QuadeVan.GeneralTaskList {
 				// it as StatusValue.
 				cboTaskStatus.Items.Add(new ListItem(sdr["Description"].ToString(), sdr["Value"].ToString()));
 			}
+			sdr.Close();
 		}
 
 		private void LoadCategoryList() {
@@ -109,6 +110,7 @@ namespace QuadeVan.GeneralTaskList {
 			while (sdr.Read()) {
 				cboTaskCategory.Items.Add(new ListItem(sdr["Description"].ToString(), sdr["CategoryID"].ToString()));
 			}
+			sdr.Close();
 		}
 		#endregion
 

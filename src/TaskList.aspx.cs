@@ -53,7 +53,7 @@ namespace QuadeVan.GeneralTaskList
 				CacheFontTagsForTaskSummary();
 				LoadTaskListDropDown(cboTaskLists);
 				DetermineMenusToShow();
-				ShowTaskList( Convert.ToInt32( cboTaskLists.SelectedItem.Value ) );
+				if (cboTaskLists.SelectedItem != null) ShowTaskList( Convert.ToInt32( cboTaskLists.SelectedItem.Value ) );
 			}
 		}
 		#endregion
@@ -118,6 +118,7 @@ namespace QuadeVan.GeneralTaskList
 			{
 				cboTaskLists.Items.Add(new ListItem(rdr["TaskListName"].ToString(), rdr["TaskListID"].ToString()));
 			}
+			rdr.Close();
 			cboTaskLists.SelectedIndex = -1;
 
 			// If a Task List ID is cached then preserve it, otherwise use the start-up task list
@@ -131,7 +132,7 @@ namespace QuadeVan.GeneralTaskList
 				if (cboTaskLists.Items.FindByValue(TaskListID.ToString())!=null)
 					cboTaskLists.Items.FindByValue(TaskListID.ToString()).Selected=true;
 			}
-			if (cboTaskLists.SelectedItem.Value != string.Empty) Session["TaskListID"]=Convert.ToInt32( cboTaskLists.SelectedItem.Value );
+			if (cboTaskLists.SelectedItem != null && cboTaskLists.SelectedItem.Value != string.Empty) Session["TaskListID"]=Convert.ToInt32( cboTaskLists.SelectedItem.Value );
 		}
 
 		
@@ -143,6 +144,7 @@ namespace QuadeVan.GeneralTaskList
 			{
 				StatusFontFlagsCollection.Add(Status["Description"].ToString(), Status["FontFlags"].ToString());
 			}
+			Status.Close();
 			Session["StatusFontFlagsCollection"]=StatusFontFlagsCollection;
 		}
 
@@ -157,6 +159,7 @@ namespace QuadeVan.GeneralTaskList
 			{
 				StatusList.Items.Add(new ListItem(rdr["Description"].ToString(), rdr["Value"].ToString()));
 			}
+			rdr.Close();
 		}
 
 		/// <summary>
@@ -170,6 +173,7 @@ namespace QuadeVan.GeneralTaskList
 			{
 				CategoryList.Items.Add(new ListItem(rdr["Description"].ToString(), rdr["CategoryID"].ToString()));
 			}
+			rdr.Close();
 		}
 
 

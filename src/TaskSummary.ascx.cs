@@ -76,7 +76,7 @@ namespace QuadeVan.GeneralTaskList {
 			}
 			set {
 				_LastModifiedBy = value;
-				lblLastModifiedBy.Text = value;
+				lblLastModifiedBy.Text = Server.HtmlEncode(value);
 			}
 		}
 
