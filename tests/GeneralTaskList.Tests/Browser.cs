@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -10,10 +11,13 @@ using System.Text.RegularExpressions;
 namespace QuadeVan.GeneralTaskList.Tests {
 	/// <summary>
 	/// Drives the running site as a browser does: GET a page, post its form back with its hidden
-	/// fields, the clicked button (or __EVENTTARGET for a link button) and the cookies.
+	/// fields, the clicked button (or __EVENTTARGET for a link button) and the cookies. Each page
+	/// must close the database connections it opens.
 	/// </summary>
 	public class Browser {
 		public static readonly string Site = Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:8080";
+		// The SQL Server stand-in's port in Web.config's ConnectionString.
+		const int DatabasePort = 14330;
 		public readonly CookieContainer Cookies = new CookieContainer();
 		private readonly HttpClient client;
 		public string Page = string.Empty;
@@ -31,7 +35,7 @@ namespace QuadeVan.GeneralTaskList.Tests {
 		}
 
 		public void Get(string Path) {
-			Load(client.GetAsync(new Uri(new Uri(Site + "/"), Path)).Result);
+			Load(() => client.GetAsync(new Uri(new Uri(Site + "/"), Path)).Result);
 		}
 
 		/// <summary>Clicks a button, image button or link button (or changes an AutoPostBack control) named Name; a null value leaves a field out.</summary>
@@ -46,7 +50,7 @@ namespace QuadeVan.GeneralTaskList.Tests {
 				else form[v.Name] = v.Value;
 			}
 			string action = WebUtility.HtmlDecode(Regex.Match(Page, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-			Load(client.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(form)).Result);
+			Load(() => client.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(form)).Result);
 		}
 
 		/// <summary>The full name of the one form field whose name ends with Suffix (controls inside the grid).</summary>
@@ -94,10 +98,19 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			return form;
 		}
 
-		private void Load(HttpResponseMessage r) {
+		/// <summary>Established connections (state 01) to the database stand-in, from /proc/net/tcp.</summary>
+		static int DatabaseConnections() {
+			return File.ReadLines("/proc/net/tcp").Skip(1).Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+				.Count(f => f[2].EndsWith(":" + DatabasePort.ToString("X4")) && f[3] == "01");
+		}
+
+		private void Load(Func<HttpResponseMessage> Request) {
+			int open = DatabaseConnections();
+			HttpResponseMessage r = Request();
 			Page = r.Content.ReadAsStringAsync().Result;
 			Url = r.RequestMessage.RequestUri;
 			if (Page.Contains("Error 500") || Page.Contains("Server Error")) throw new Exception("The page failed: " + Text);
+			if (DatabaseConnections() > open) throw new Exception("The page left a database connection open: " + Url);
 		}
 	}
 }

@@ -38,6 +38,16 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			return id;
 		}
 
+		/// <summary>Removes User from List as admin; returns admin's browser on the assignments.</summary>
+		static Browser Unassign(string User, string List) {
+			Browser b = Admin();
+			b.Get("ManageTaskList.aspx");
+			b.Click("cboTaskList", ("cboTaskList", b.Option("cboTaskList", List)));
+			b.Click("lnkManageUserAssignments");
+			b.Click("btnRemoveUser", ("lstAssignedUsers", b.Option("lstAssignedUsers", User)));
+			return b;
+		}
+
 		/// <summary>A new user with a task list of his own (and the list Other, if named), signed in.</summary>
 		static Browser NewUser(out string User, out string List, bool Administrator = false, bool Manager = false, string Other = null) {
 			User = NewName("u");
@@ -212,6 +222,14 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Edit(b, "Moved task");
 			b.Click(b.Field("lnkDeleteTask"));
 			Assert.DoesNotContain("Moved task", b.Text);
+
+			ShowList(b, list);
+			AddTask(b, "Kept task");
+			Edit(b, "Kept task");
+			Unassign(user, other);
+			Assert.ThrowsAny<Exception>(() => b.Click(b.Field("lnkSaveTask"), (b.Field("cboMoveTo"), b.Option(b.Field("cboMoveTo"), other))));
+			ShowList(b, list);
+			Assert.Contains("Kept task", b.Text);
 		}
 
 		// J5
@@ -266,12 +284,12 @@ namespace QuadeVan.GeneralTaskList.Tests {
 		public void ManageTaskLists_CreateRenameAssignAndDelete() {
 			string user = NewName("u");
 			CreateUser(user, "pw");
-			string list = NewName("list");
+			string list = NewName("R&D ");
 			Browser b = Admin();
 			b.Get("ManageTaskList.aspx");
 			b.Click("lnkCreateTaskList");
 			b.Click("btnCreateTaskList", ("txtCreateTaskList", list));
-			Assert.Contains("Task List Properties - " + list, b.Text);
+			Assert.Contains("Task List Properties - " + WebUtility.HtmlEncode(list), b.Page);
 			Assert.Matches("Assigned users admin Total tasks 0", b.Text);
 
 			b.Click("lnkTaskListPropertiesRenameTaskList");
@@ -294,6 +312,10 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			b.Click("lnkTaskListPropertiesDeleteTaskList");
 			Assert.DoesNotContain(list + "x", b.Options("cboTaskList"));
 			Assert.DoesNotContain(list + "x", Admin().Options("cboTaskLists"));
+			member.Get("Default.aspx");
+			Assert.Empty(member.Options("cboTaskLists"));
+			member.Get("Preferences.aspx");
+			Assert.Empty(member.Options("cboTaskListToView"));
 			AssertAtLogin(Browser.SignIn(user, "pw"));
 		}
 
@@ -301,11 +323,7 @@ namespace QuadeVan.GeneralTaskList.Tests {
 		public void ManageTaskLists_UnassignedUserLosesList() {
 			string user, list, other = NewName("list");
 			NewUser(out user, out list, Other: other);
-			Browser b = Admin();
-			b.Get("ManageTaskList.aspx");
-			b.Click("cboTaskList", ("cboTaskList", b.Option("cboTaskList", other)));
-			b.Click("lnkManageUserAssignments");
-			b.Click("btnRemoveUser", ("lstAssignedUsers", b.Option("lstAssignedUsers", user)));
+			Browser b = Unassign(user, other);
 			Assert.Contains(user, b.Options("lstUnassignedUsers"));
 			Assert.Equal(new[] { list }, Browser.SignIn(user, "pw").Options("cboTaskLists"));
 		}
@@ -313,14 +331,23 @@ namespace QuadeVan.GeneralTaskList.Tests {
 		// J7
 		[Fact]
 		public void ManageUsers_CreateRenamePermissionsAndDelete() {
-			string user = NewName("u");
+			string user = NewName("u"), list = NewName("R&D ");
 			CreateUser(user, "pw");
-			CreateTaskList(NewName("list"), user);
+			CreateTaskList(list, user);
+			AddTask(Browser.SignIn(user, "pw"), "Owned task");
 			Browser b = Admin();
 			b.Get("ManageUsers.aspx");
 			Assert.Contains("Manage task lists", b.Text);
 			b.Click("cboUserList", ("cboUserList", b.Option("cboUserList", user)));
 			Assert.Contains("User Properties - " + user, b.Text);
+			Assert.Contains("Assigned Task lists:</b> " + WebUtility.HtmlEncode(list), b.Page);
+
+			b.Click("lnkUserPropertiesChangeUsername");
+			b.Click("btnChangeUsername", ("txtNewUserName", user + "&"));
+			Assert.Contains("User Properties - " + WebUtility.HtmlEncode(user + "&"), b.Page);
+			Browser owner = Admin();
+			ShowList(owner, list);
+			Assert.Contains(WebUtility.HtmlEncode(user + "&") + "</span>", owner.Page);
 
 			b.Click("lnkUserPropertiesChangeUsername");
 			b.Click("btnChangeUsername", ("txtNewUserName", user + "n"));
