@@ -6,8 +6,8 @@ using Xunit;
 
 namespace QuadeVan.GeneralTaskList.Tests {
 	/// <summary>
-	/// One test a job of shared/JOBS.md, through the pages as a user works them, then the rules
-	/// the jobs rest on. Each test makes its own users and task lists.
+	/// One test for each thing the pages let a user do, worked through the pages as a user works
+	/// them, then the rules those rest on. Each test makes its own users and task lists.
 	/// </summary>
 	public class JobTests {
 		static string NewName(string Prefix) {
@@ -82,7 +82,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.Contains("txtPassword", b.Page);
 		}
 
-		// J1
 		[Fact]
 		public void SignIn_TakesAssignedUserToTaskList() {
 			Browser b = Admin();
@@ -119,7 +118,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.Equal(new[] { list }, later.Options("cboTaskLists"));
 		}
 
-		// J2
 		[Fact]
 		public void SeeTaskList_ShowsTasksOfChosenListInStatusFont() {
 			string user, list, other = NewName("list");
@@ -174,7 +172,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.Contains("Paged task 1", b.Text);
 		}
 
-		// J3
 		[Fact]
 		public void AddTask_StoresItInChosenList() {
 			string user, list;
@@ -191,7 +188,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.Matches("Saved & shown Status: Closed", b.Text);
 		}
 
-		// J4
 		[Fact]
 		public void ChangeTask_AppendsHistoryMovesAndDeletes() {
 			string user, list, other = NewName("list");
@@ -232,7 +228,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.Contains("Kept task", b.Text);
 		}
 
-		// J5
 		[Fact]
 		public void Preferences_StoresNotificationAndStartupList() {
 			string user, list, other = NewName("list");
@@ -279,7 +274,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.DoesNotContain("Closed task", b.Text);
 		}
 
-		// J6
 		[Fact]
 		public void ManageTaskLists_CreateRenameAssignAndDelete() {
 			string user = NewName("u");
@@ -328,7 +322,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.Equal(new[] { list }, Browser.SignIn(user, "pw").Options("cboTaskLists"));
 		}
 
-		// J7
 		[Fact]
 		public void ManageUsers_CreateRenamePermissionsAndDelete() {
 			string user = NewName("u"), list = NewName("R&D ");
@@ -380,7 +373,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.EndsWith("/Default.aspx", Browser.SignIn(user, "new").Url.AbsolutePath);
 		}
 
-		// J8
 		[Fact]
 		public void ManageApplication_StatusTypesAndCategoriesReachTaskPage() {
 			string status = NewName("s").Substring(0, 10), category = NewName("c").Substring(0, 10);
@@ -412,7 +404,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.DoesNotContain(status + "e", b.Options("lstStatusTypes"));
 		}
 
-		// J9
 		[Fact]
 		public void ManageNotification_SavesAddress() {
 			string address = NewName("tasks") + "@example.org";
@@ -423,7 +414,6 @@ namespace QuadeVan.GeneralTaskList.Tests {
 			Assert.Equal(address, b.Fields()["txtEmail"]);
 		}
 
-		// J10
 		[Fact]
 		public void LogOff_SendsNextRequestToLogin() {
 			foreach (string page in new[] { "Default.aspx", "Task.aspx", "Preferences.aspx", "ManageTaskList.aspx", "ManageUsers.aspx" }) {
