@@ -14,6 +14,7 @@ import socketserver
 import struct
 
 import pymysql
+from pymysql.constants import FIELD_TYPE
 
 EPOCH = datetime.datetime(1900, 1, 1)
 ARGS = None
@@ -49,16 +50,16 @@ class Column:
 	def __init__(self, description):
 		name, code, _, length, _, scale, _ = description
 		self.name = name
-		if code == 16 or (code == 1 and length == 1):
+		if code == FIELD_TYPE.BIT or (code == FIELD_TYPE.TINY and length == 1):
 			self.kind = 'bit'
 			self.typeinfo = b'\x68\x01'
-		elif code in (1, 2, 3, 9):
+		elif code in (FIELD_TYPE.TINY, FIELD_TYPE.SHORT, FIELD_TYPE.LONG, FIELD_TYPE.INT24):
 			self.kind = 'int4'
 			self.typeinfo = b'\x26\x04'
-		elif code in (8, 13) or (code in (0, 246) and scale == 0):
+		elif code in (FIELD_TYPE.LONGLONG, FIELD_TYPE.YEAR) or (code in (FIELD_TYPE.DECIMAL, FIELD_TYPE.NEWDECIMAL) and scale == 0):
 			self.kind = 'int8'
 			self.typeinfo = b'\x26\x08'
-		elif code in (7, 10, 12, 14):
+		elif code in (FIELD_TYPE.TIMESTAMP, FIELD_TYPE.DATE, FIELD_TYPE.DATETIME, FIELD_TYPE.NEWDATE):
 			self.kind = 'datetime'
 			self.typeinfo = b'\x6F\x08'
 		else:
